@@ -157,6 +157,9 @@ namespace IPChanger
                     // and lands in the matching catch.
                     this.IsConnected = await this.ConnectAsync(IP);
                     this.Cursor = Cursors.Arrow;
+                    // A failed read lands in the InvalidBoardInfo catch below.
+                    BoardID = getBoardId();
+                    lbl_status.Content = "Board ID: " + BoardID;
                 }
             }
             catch (InvalidIPException)

@@ -20,10 +20,10 @@ namespace IPChanger.Connectors
         public instanceparams param = new instanceparams();
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_createInstance", CallingConvention = CallingConvention.StdCall)]
-        protected static extern IntPtr createInstance(instanceparams param);
+        protected internal static extern IntPtr createInstance(instanceparams param);
 
-        [DllImport(DLLPATH, EntryPoint = "mlconnector_createInstance", CallingConvention = CallingConvention.StdCall)]
-        protected static extern void destroyInstance(IntPtr instance);
+        [DllImport(DLLPATH, EntryPoint = "mlconnector_destroyInstance", CallingConvention = CallingConvention.StdCall)]
+        protected internal static extern void destroyInstance(IntPtr instance);
 
         /// <summary>
         /// I1 marshals the native result as a one-byte bool. The default four-byte BOOL would read
@@ -31,49 +31,49 @@ namespace IPChanger.Connectors
         /// </summary>
         [DllImport(DLLPATH, EntryPoint = "mlconnector_openConnection", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool openConnection(IntPtr instance, string address);
+        protected internal static extern bool openConnection(IntPtr instance, string address);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_closeConnection", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool closeConnection(IntPtr instance);
+        protected internal static extern bool closeConnection(IntPtr instance);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_accessRegister", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool accessRegister(IntPtr instance, REGOP op, byte index, ushort reg, ref ushort data);
+        protected internal static extern bool accessRegister(IntPtr instance, REGOP op, byte index, ushort reg, ref ushort data);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_ipReader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool ipReader(IntPtr instance, ref uint IP);
+        protected internal static extern bool ipReader(IntPtr instance, ref uint IP);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_maskReader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool maskReader(IntPtr instance, ref uint mask);
+        protected internal static extern bool maskReader(IntPtr instance, ref uint mask);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_gatewayReader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool gatewayReader(IntPtr instance, ref uint gateIp);
+        protected internal static extern bool gatewayReader(IntPtr instance, ref uint gateIp);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_boardIdReader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool boardIdReader(IntPtr instance, ref ushort bid);
+        protected internal static extern bool boardIdReader(IntPtr instance, ref ushort bid);
 
 
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_ipChanger", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool ipChanger(IntPtr instance, uint IP);
+        protected internal static extern bool ipChanger(IntPtr instance, uint IP);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_maskChanger", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool maskChanger(IntPtr instance, uint mask);
+        protected internal static extern bool maskChanger(IntPtr instance, uint mask);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_gatewayChanger", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool gatewayChanger(IntPtr instance, uint gateIp);
+        protected internal static extern bool gatewayChanger(IntPtr instance, uint gateIp);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_MACAddrReader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool MACAddrReader(IntPtr instance, ref ulong macAddr);
+        protected internal static extern bool MACAddrReader(IntPtr instance, ref ulong macAddr);
 
         /// <summary>
         /// Not bound to an instance, so it can run before any connector exists. The caller
@@ -81,11 +81,11 @@ namespace IPChanger.Connectors
         /// </summary>
         [DllImport(DLLPATH, EntryPoint = "mlconnector_getMLDevices", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern Boolean GetMlDevices(int[] devices);
+        protected internal static extern Boolean GetMlDevices(int[] devices);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_bootLoader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected static extern bool bootLoader(IntPtr instance, byte read_write, byte index, ushort reg, ref ushort data);
+        protected internal static extern bool bootLoader(IntPtr instance, byte read_write, byte index, ushort reg, ref ushort data);
 
 
         /// <summary>
