@@ -77,17 +77,27 @@ struct instrument *instrument_get(void)
     return &device;
 }
 
-/* A register never written reads 0; NULL once every slot is taken. */
-unsigned short *instrument_register(unsigned int index, unsigned int reg)
+/* write 1 stores data in the register, 0 reads the register into data. A register never written
+   reads 0; fails once every slot is taken. */
+int instrument_access_register(unsigned int index, unsigned int reg, int write, unsigned short *data)
 {
-    for (int i = 0; i < register_count; i++)
-        if (registers[i].index == index && registers[i].reg == reg)
-            return &registers[i].value;
-    if (register_count == REGISTER_SLOTS)
-        return NULL;
-    registers[register_count].index = index;
-    registers[register_count].reg = reg;
-    return &registers[register_count++].value;
+    int i = 0;
+
+    while (i < register_count && (registers[i].index != index || registers[i].reg != reg))
+        i++;
+    if (i == REGISTER_SLOTS)
+        return 0;
+    if (i == register_count)
+    {
+        registers[i].index = index;
+        registers[i].reg = reg;
+        register_count++;
+    }
+    if (write == 1)
+        registers[i].value = *data;
+    else
+        *data = registers[i].value;
+    return 1;
 }
 
 static bool connected(struct connector *conn)
@@ -159,15 +169,7 @@ bool mlconnector_closeConnection(struct connector *conn)
 /* op is REGOP: 0 reads the register into data, 1 writes data into it. */
 bool mlconnector_accessRegister(struct connector *conn, int op, unsigned char index, unsigned short reg, unsigned short *data)
 {
-    unsigned short *value;
-
-    if (!connected(conn) || (value = instrument_register(index, reg)) == NULL)
-        return false;
-    if (op == 1)
-        *value = *data;
-    else
-        *data = *value;
-    return true;
+    return connected(conn) && instrument_access_register(index, reg, op, data);
 }
 
 bool mlconnector_bootLoader(struct connector *conn, unsigned char read_write, unsigned char index, unsigned short reg, unsigned short *data)
@@ -217,12 +219,12 @@ bool mlconnector_gatewayChanger(struct connector *conn, unsigned int gateIp)
 /* The compatible mode is the other way some instruments take their address: the same address. */
 bool mlconnector_ipCompatibleModeReader(struct connector *conn, unsigned int *ip)
 {
-    return store(conn, ip, instrument_get()->ip);
+    return mlconnector_ipReader(conn, ip);
 }
 
 bool mlconnector_ipCompatibleModeChanger(struct connector *conn, unsigned int ip)
 {
-    return store(conn, &instrument_get()->ip, ip);
+    return mlconnector_ipChanger(conn, ip);
 }
 
 bool mlconnector_boardIdReader(struct connector *conn, unsigned short *bid)

@@ -28,15 +28,7 @@ int APIDisconnect(unsigned char instance)
 /* Read_Write 1 writes Data into the register, 0 reads the register into Data. */
 int APIAccessBoardRegister(unsigned char instance, unsigned char Read_Write, unsigned short Index, unsigned short Reg, unsigned short *Data)
 {
-    unsigned short *value;
-
-    if (!connected[instance] || (value = instrument_register(Index, Reg)) == NULL)
-        return false;
-    if (Read_Write == 1)
-        *value = *Data;
-    else
-        *Data = *value;
-    return true;
+    return connected[instance] && instrument_access_register(Index, Reg, Read_Write, Data);
 }
 
 static int change_text(unsigned char instance, const char *text, unsigned int *target)

@@ -15,6 +15,6 @@ struct instrument *instrument_get(void);
 long instrument_setting(const char *name);
 int instrument_parse_ip(const char *text, unsigned int *ip);
 void instrument_format_ip(unsigned int ip, char *text);
-unsigned short *instrument_register(unsigned int index, unsigned int reg);
+int instrument_access_register(unsigned int index, unsigned int reg, int write, unsigned short *data);
 
 #endif

@@ -23,7 +23,7 @@ namespace IPChanger.Connectors
         protected internal static extern IntPtr createInstance(instanceparams param);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_destroyInstance", CallingConvention = CallingConvention.StdCall)]
-        protected internal static extern void destroyInstance(IntPtr instance);
+        protected static extern void destroyInstance(IntPtr instance);
 
         /// <summary>
         /// I1 marshals the native result as a one-byte bool. The default four-byte BOOL would read
@@ -81,7 +81,7 @@ namespace IPChanger.Connectors
         /// </summary>
         [DllImport(DLLPATH, EntryPoint = "mlconnector_getMLDevices", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
-        protected internal static extern Boolean GetMlDevices(int[] devices);
+        protected static extern Boolean GetMlDevices(int[] devices);
 
         [DllImport(DLLPATH, EntryPoint = "mlconnector_bootLoader", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAsAttribute(UnmanagedType.I1)]
