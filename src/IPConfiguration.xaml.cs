@@ -297,7 +297,7 @@ namespace IPChanger
                 return false;
             });
 
-            LoadNetConfig();
+            await LoadNetConfig();
 
             SetGUIEnabled(true);
         }
@@ -517,10 +517,9 @@ namespace IPChanger
         }
 
         /// <summary>
-        /// This is async void: callers cannot await it. bt_ReadAll_Click re-enables the GUI while
-        /// this read may still be running.
+        /// Callers await it, so bt_ReadAll_Click re-enables the GUI only once this read is done.
         /// </summary>
-        private async void LoadNetConfig()
+        private async Task LoadNetConfig()
         {
             try
             {
@@ -556,7 +555,7 @@ namespace IPChanger
             }
         }
 
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Only connectors of type USBConnector hide the checkbox; any other connector type
             // still shows it.
@@ -566,7 +565,7 @@ namespace IPChanger
                 cb_compatibilityMode.Visibility = Visibility.Hidden;
             }
 
-            LoadNetConfig();
+            await LoadNetConfig();
 
 
         }

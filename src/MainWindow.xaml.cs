@@ -243,7 +243,7 @@ namespace IPChanger
                     t = new Thread(new ThreadStart(() =>
                     {
                         threadStatus = true;
-                        if (bert.Connect(IP)) { threadStatus = false; }
+                        if (bert.Connect(IPAddress)) { threadStatus = false; }
                     }));
                     t.Start();
                     // threadStatus only turns false when bert.Connect succeeds within these 3000
@@ -257,8 +257,7 @@ namespace IPChanger
                 }
                 else
                 {
-                    // Sets the field directly, so no PropertyChanged is raised for IsConnected.
-                    isconnected = true;
+                    IsConnected = true;
                     return true;
                 }   // Returning true if connection is successfull
             }
@@ -402,8 +401,9 @@ namespace IPChanger
         {
             if (IsConnected)
                 IsConnected = !await this.DisconnectAsync();
-            // In USB mode conn stays null until a device is chosen in the drop-down.
-            if (conn != null)
+            // In USB mode conn stays null until a device is chosen in the drop-down. After a failed
+            // disconnect the open connector is kept, so the next click can still disconnect it.
+            if (conn != null && !IsConnected)
                 conn = null;
 
             /* Populate the Combo box */
