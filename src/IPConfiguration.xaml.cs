@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using IPChanger.Connectors;
@@ -523,12 +522,10 @@ namespace IPChanger
         {
             try
             {
-                Thread readThread = null;
-                // readThread is assigned here and never read afterwards. getNetConfig is started
-                // from a pool thread, so its awaits resume on the pool, not the UI thread.
+                // getNetConfig is started from a pool thread, so its awaits resume on the pool, not
+                // the UI thread.
                 Task<NetConfig> netConfig = Task.Run(() =>
                 {
-                    readThread = Thread.CurrentThread;
                     return getNetConfig();
                 });
 
